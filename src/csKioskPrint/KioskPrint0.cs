@@ -140,10 +140,6 @@ namespace csKioskPrint
             print1.Print();
         }
 
-        /// <summary>
-        /// The payDate and Tax parameters are not printed. The transaction time is always the
-        /// current clock, and VAT is always printed as "0원".
-        /// </summary>
         public static void printRollSet(string Sangho, string SaupNo, string Daepyo, string HosPhone, string HosAddress
             , string CardNm, string CardNo, string payDate, string HalbuMessage, string CardPay, string Tax, string AllPay
             , string AuthNumber)
@@ -167,7 +163,7 @@ namespace csKioskPrint
             print1.AddContent("");
             print1.AddCommand(PrintHelper.ResetFontCommand);
             print1.AddContent("카드번호: " + CardNo);
-            print1.AddContent("거래일시: " + DateTime.Now.ToString("G"));
+            print1.AddContent("거래일시: " + payDate);
             print1.AddContent("할부: " + HalbuMessage);
             print1.AddContent("-----------------------------------------------");
             print1.AddCommand(PrintHelper.SameFontLeftCmd);
@@ -180,7 +176,7 @@ namespace csKioskPrint
             print1.AddCommand(PrintHelper.SameFontLeftCmd);
             print1.AddContent2("부 가 세:     ");
             print1.AddCommand(PrintHelper.SameFontRightCmd);
-            print1.AddContent2("0원");
+            print1.AddContent2(Tax + "원");
             print1.AddContent("");
             print1.AddCommand(PrintHelper.ResetFontCommand);
             print1.AddCommand(PrintHelper.SameFontLeftCmd);

@@ -92,9 +92,9 @@ namespace CardSample.Helper
                     sPort.StopBits = StopBits.One;
                     sPort.ReadTimeout = 500;
                     sPort.WriteTimeout = 500;
-
-                    sPort.Open();
                 }
+
+                sPort.Open();
 
                 // Console output may not be visible in a Windows Forms build.
                 if (sPort.IsOpen)
@@ -122,8 +122,7 @@ namespace CardSample.Helper
             }
             finally
             {
-                // Closing here means every Print reopens the port, because sPort stays non-null
-                // but closed.
+                // Closed after every Print; the next Print opens it again.
                 if (sPort != null)
                 {
                     if (sPort.IsOpen)

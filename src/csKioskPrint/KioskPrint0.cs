@@ -33,21 +33,21 @@ namespace csKioskPrint
             // A missing or malformed Danmal_COM_Port value only fails inside Print, where the
             // exception text is shown in a message box and nothing is printed.
             PrintHelper print1 = new PrintHelper(helper1.Read("CARD", "Danmal_COM_Port"));
-            print1.AddCommand(CardSample.Helper.PrintHelper.LineGapCmd);
-            print1.AddCommand(CardSample.Helper.PrintHelper.BigFont2Command);
-            print1.AddCommand(CardSample.Helper.PrintHelper.FontCenterCmd);
+            print1.AddCommand(PrintHelper.LineGapCmd);
+            print1.AddCommand(PrintHelper.BigFont2Command);
+            print1.AddCommand(PrintHelper.FontCenterCmd);
 
             print1.AddContent("접수증");
             for (int i = 0; i < 1; i++)
                 print1.AddContent(" ");
-            print1.AddCommand(CardSample.Helper.PrintHelper.FontCenterCmd);
-            print1.AddCommand(CardSample.Helper.PrintHelper.BarcodeHeightCmd);
-            print1.AddCommand(CardSample.Helper.PrintHelper.BarcodeWidthCmd);
+            print1.AddCommand(PrintHelper.FontCenterCmd);
+            print1.AddCommand(PrintHelper.BarcodeHeightCmd);
+            print1.AddCommand(PrintHelper.BarcodeWidthCmd);
             // The barcode command is followed directly by Data plus a newline. Any other content
             // queued between the two would be taken as barcode data.
-            print1.AddCommand(CardSample.Helper.PrintHelper.BarcodePrintCmd);
+            print1.AddCommand(PrintHelper.BarcodePrintCmd);
             print1.AddContent(Data);
-            print1.AddCommand(CardSample.Helper.PrintHelper.FontLeftCmd);
+            print1.AddCommand(PrintHelper.FontLeftCmd);
             for (int i = 0; i < 1; i++)
                 print1.AddContent(" ");
             print1.AddContent(JMent1);
@@ -58,7 +58,7 @@ namespace csKioskPrint
             // where the paper is cut relative to the date line.
             for (int i = 0; i < 3; i++)
                 print1.AddContent(" ");
-            print1.AddCommand(CardSample.Helper.PrintHelper.PrintCutCmd);
+            print1.AddCommand(PrintHelper.PrintCutCmd);
             for (int i = 0; i < 3; i++)
                 print1.AddContent(" ");
             print1.Print();

@@ -156,7 +156,7 @@ namespace CardSample.Helper
 
         private int GetHexVal(char hex)
         {
-            int val = (int)hex;
+            int val = hex;
             // Only '0'-'9' and uppercase 'A'-'F' map correctly: '0' (48) gives 0 and 'B' (66)
             // gives 11. Lowercase hex digits would give wrong values.
             return val - (val < 58 ? 48 : 55);
